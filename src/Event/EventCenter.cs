@@ -3,7 +3,6 @@ using VALRELIO.Runtime.RuleEngine;
 using VALRELIO.Runtime.Metadata.Engine;
 using VALRELIO.Runtime.Metadata.Model.Entity;
 using VALRELIO.Runtime.Metadata.Model.Event;
-using VALRELIO.Runtime.Metadata.Model.Service;
 using VALRELIO.Runtime.Biz.Service;
 using VALRELIO.Runtime.Metadata.Model;
 

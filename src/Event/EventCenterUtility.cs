@@ -7,7 +7,6 @@ using System.Collections.Specialized;
 using VALRELIO.Runtime.RuleEngine;
 using VALRELIO.Runtime.Metadata.Model.Event;
 using VALRELIO.Runtime.Metadata.Engine;
-using VALRELIO.Runtime.Metadata.Model.Service;
 using VALRELIO.Runtime.Metadata.Model.Entity;
 using VALRELIO.Runtime.Biz.Service;
 using VALRELIO.Runtime.Metadata.Model;
@@ -173,7 +172,7 @@ namespace VALRELIO.Runtime.Event
                         bool eorId;
                         foreach (IArgumentInfo arg in eventInfo.Arguments)
                         {
-                            eorId = EventInfo.IsEntityOrIdMark(arg);
+                            eorId = IsEntityOrKey(arg);
                             if (eorId)
                             {
                                 // An AnyType argument replaces any earlier entry, while a typed

@@ -3,7 +3,6 @@ using VALRELIO.Runtime.DataObject.Entity;
 using VALRELIO.Runtime.Metadata.Model.Entity;
 using VALRELIO.Runtime.Biz.Service;
 using System.Collections.Generic;
-using VALRELIO.Runtime.EntityService.Query;
 using VALRELIO.Runtime.EntityService;
 using VALRELIO.Runtime.Metadata.Model;
 using VALRELIO.Runtime.Common;

@@ -1,5 +1,4 @@
 using System;
-using VALRELIO.Runtime.Metadata.Model.Service;
 
 namespace VALRELIO.Runtime.RuleEngine
 {

@@ -1,13 +1,9 @@
 using System.Collections;
 using VALRELIO.Runtime.DataObject.Entity;
-using VALRELIO.Runtime.DataService;
-using VALRELIO.Runtime.EntityService.Query;
 using VALRELIO.Runtime.EntityService;
 using System;
-using VALRELIO.Runtime.EntityService.Builder;
 using VALRELIO.Runtime.Metadata.Engine;
 using VALRELIO.Runtime.Metadata.Model.Entity;
-using VALRELIO.Runtime.Metadata.Model.Service;
 
 namespace VALRELIO.Runtime.RuleEngine
 {
