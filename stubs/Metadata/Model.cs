@@ -34,6 +34,7 @@ namespace VALRELIO.Runtime.Metadata.Model
         Decimal,
         Boolean,
         DateTime,
+        Entity,
         AnyType
     }
 
