@@ -42,7 +42,9 @@ namespace VALRELIO.Runtime.RuleEngine.Tests
         {
             PropertyInfo lines = new PropertyInfo { Name = "Lines" };
             lines.DataType.IsCollection = true;
-            PersistentEntityInfo parent = Entity("T.Base", null,
+            PersistentEntityInfo root = Entity("T.Root", null);
+            root.Rules.Add(new NotNullRuleInfo { Name = "inherited", Enable = true, PropertyName = "Root" });
+            PersistentEntityInfo parent = Entity("T.Base", root,
                 new PropertyInfo { Name = "Id", IsKey = true },
                 new PropertyInfo { Name = "Name" },
                 new PropertyInfo { Name = "Note", IsNullable = true },
@@ -50,6 +52,7 @@ namespace VALRELIO.Runtime.RuleEngine.Tests
             NotNullRuleInfo parentRule = new NotNullRuleInfo { Name = "shared", Enable = true, PropertyName = "Note" };
             parentRule.Events.Add("AfterLoad@T.Base");
             parent.Rules.Add(parentRule);
+            parent.Rules.Add(new NotNullRuleInfo { Name = "inherited", Enable = true, PropertyName = "Name" });
             PersistentEntityInfo child = Entity("T.Child", parent, new PropertyInfo { Name = "Code" });
             NotNullRuleInfo childRule = new NotNullRuleInfo { Name = "shared", Enable = true, PropertyName = "Code" };
             childRule.Events.Add("BeforeDelete@T.Child");
@@ -58,10 +61,11 @@ namespace VALRELIO.Runtime.RuleEngine.Tests
             IRuleSet ruleSet = new RuleSetProvider().CreateRuleSet(child);
 
             Assert.Equal("T.Child", ruleSet.RuleSetName);
-            Assert.Equal(new[] { "rule_T.Base_Name", "shared", "rule_T.Child_Code" }, Names(ruleSet));
-            Assert.Equal(new[] { "BeforeInsert@T.Child", "BeforeUpdate@T.Child" }, ruleSet.RuleList[0].EventNames);
-            Assert.Equal("Code", ruleSet.RuleList[1].SourcePropertyName);
-            Assert.Equal(new[] { "BeforeDelete@T.Child" }, ruleSet.RuleList[1].EventNames);
+            Assert.Equal(new[] { "inherited", "rule_T.Base_Name", "shared", "rule_T.Child_Code" }, Names(ruleSet));
+            Assert.Equal("Name", ruleSet.RuleList[0].SourcePropertyName);
+            Assert.Equal(new[] { "BeforeInsert@T.Child", "BeforeUpdate@T.Child" }, ruleSet.RuleList[1].EventNames);
+            Assert.Equal("Code", ruleSet.RuleList[2].SourcePropertyName);
+            Assert.Equal(new[] { "BeforeDelete@T.Child" }, ruleSet.RuleList[2].EventNames);
         }
 
         [Fact]

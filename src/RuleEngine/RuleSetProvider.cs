@@ -83,20 +83,20 @@ namespace VALRELIO.Runtime.RuleEngine
         private void CreateParentRules(string typeName, IPersistentEntityInfo entityInfo, IRuleSet ruleSet)
         {
             // Rules are registered under the derived type name so that the derived entity's events
-            // trigger them. Nearer ancestors are processed first, so a same-named rule on a
-            // farther ancestor overrides the nearer one.
+            // trigger them. Farther ancestors are processed first, so a same-named rule on a
+            // nearer ancestor overrides the farther one.
             if (entityInfo != null)
             {
+                if (entityInfo.ParentEntity != null) //判断是否是子类，递归调用本身
+                {
+                    CreateParentRules(typeName, entityInfo.ParentEntity, ruleSet);
+                }
                 //统计父类非空的属性
 
                 CreateNotNullRules(typeName, entityInfo, ruleSet);
 
                 //创建父类的规则
                 CreateRules(typeName, entityInfo.Rules, ruleSet);
-                if (entityInfo.ParentEntity != null) //判断是否是子类，递归调用本身
-                {
-                    CreateParentRules(typeName, entityInfo.ParentEntity, ruleSet);
-                }
             }
         }
 
