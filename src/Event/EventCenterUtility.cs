@@ -50,10 +50,10 @@ namespace VALRELIO.Runtime.Event
         {
             IList<IRuleSet> ruleSetList = RuleUtility.GetRuleSetList();
 
-            InnnerEventBroker broker;
+            InnerEventBroker broker;
             foreach (IRuleSet ruleSet in ruleSetList)
             {
-                broker = new InnnerEventBroker(ruleSet);
+                broker = new InnerEventBroker(ruleSet);
                 broker.Initialization();
                 _hashtable.Add(ruleSet.RuleSetName, broker);
             }
@@ -64,7 +64,7 @@ namespace VALRELIO.Runtime.Event
 
         internal static IEventBroker GetEventBroker(string typeName, string eventName)
         {
-            InnnerEventBroker broker = _hashtable[typeName] as InnnerEventBroker;
+            InnerEventBroker broker = _hashtable[typeName] as InnerEventBroker;
             if (broker != null)
             {
                 return broker.GetEventBroker(eventName);
@@ -94,7 +94,7 @@ namespace VALRELIO.Runtime.Event
         /// Holds one broker per event name for a single rule set. Every rule that listens to that
         /// event is attached to the same broker.
         /// </summary>
-        private class InnnerEventBroker
+        private class InnerEventBroker
         {
             public const string ENTITY_OR_ID_MARK_KEY = "__IsEntityOrIdMark";
 
@@ -107,7 +107,7 @@ namespace VALRELIO.Runtime.Event
 
             #region 构造函数
 
-            public InnnerEventBroker(IRuleSet ruleSet)
+            public InnerEventBroker(IRuleSet ruleSet)
             {
                 _ruleSet = ruleSet;
             }
@@ -202,9 +202,9 @@ namespace VALRELIO.Runtime.Event
                 IRuleEventBroker broker = _hashtable[eventName] as IRuleEventBroker;
                 if (broker == null)
                 {
-                    NameValueCollection assocationRules = new NameValueCollection();
-                    assocationRules.Add(_ruleSet.RuleSetName, rule.RuleName);
-                    broker = new RuleEventBroker(eventName, assocationRules);
+                    NameValueCollection associationRules = new NameValueCollection();
+                    associationRules.Add(_ruleSet.RuleSetName, rule.RuleName);
+                    broker = new RuleEventBroker(eventName, associationRules);
                     if (eventInfos != null)
                     {
                         // 缓存事件信息
@@ -215,7 +215,7 @@ namespace VALRELIO.Runtime.Event
                 }
                 else
                 {
-                    broker.AssocationRules.Add(_ruleSet.RuleSetName, rule.RuleName);
+                    broker.AssociationRules.Add(_ruleSet.RuleSetName, rule.RuleName);
                 }
             }
 

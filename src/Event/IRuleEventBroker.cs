@@ -10,6 +10,6 @@ namespace VALRELIO.Runtime.Event
         /// <summary>
         /// 关联的规则
         /// </summary>
-        NameValueCollection AssocationRules { get; }
+        NameValueCollection AssociationRules { get; }
     }
 }

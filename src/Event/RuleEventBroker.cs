@@ -11,16 +11,16 @@ namespace VALRELIO.Runtime.Event
     internal class RuleEventBroker : IRuleEventBroker
     {
         private string _eventPattern;
-        private NameValueCollection _assocationRules;
+        private NameValueCollection _associationRules;
 
         /// <summary>
         /// 构造函数。
         /// </summary>
         /// <param name="eventPattern">事件名。</param>
-        public RuleEventBroker(string eventPattern, NameValueCollection assocationRules)
+        public RuleEventBroker(string eventPattern, NameValueCollection associationRules)
         {
             _eventPattern = eventPattern;
-            _assocationRules = assocationRules;
+            _associationRules = associationRules;
         }
 
         #region IEventBroker 成员
@@ -33,20 +33,20 @@ namespace VALRELIO.Runtime.Event
             get { return _eventPattern; }
         }
 
-        public NameValueCollection AssocationRules
+        public NameValueCollection AssociationRules
         {
             get
             {
-                return _assocationRules;
+                return _associationRules;
             }
         }
 
         public void DoEvent(Hashtable argument)
         {
             // When no rules are associated, nothing is executed.
-            if (_assocationRules.Count > 0)
+            if (_associationRules.Count > 0)
             {
-                RuleUtility.ExecuteRule(_assocationRules, argument);
+                RuleUtility.ExecuteRule(_associationRules, argument);
             }
         }
 
