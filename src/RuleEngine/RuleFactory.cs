@@ -33,15 +33,15 @@ namespace VALRELIO.Runtime.RuleEngine
             IRuleAction ruleAction = null;
             if (metadataRuleInfo != null)
             {
-                Type cunrrentMetadataRuleInfo = metadataRuleInfo.GetType();
-                if (_dictMetadataRule.ContainsKey(cunrrentMetadataRuleInfo))
+                Type metadataRuleInfoType = metadataRuleInfo.GetType();
+                if (_dictMetadataRule.ContainsKey(metadataRuleInfoType))
                 {
-                    Type clazz = _dictMetadataRule[cunrrentMetadataRuleInfo];
+                    Type ruleActionType = _dictMetadataRule[metadataRuleInfoType];
                     try
                     {
                         // The action type needs a constructor taking the metadata rule info as its
                         // single argument.
-                        ruleAction = Activator.CreateInstance(clazz, new object[] { metadataRuleInfo }) as IRuleAction;
+                        ruleAction = Activator.CreateInstance(ruleActionType, new object[] { metadataRuleInfo }) as IRuleAction;
                     }
                     catch
                     {

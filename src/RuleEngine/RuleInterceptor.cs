@@ -64,9 +64,9 @@ namespace VALRELIO.Runtime.RuleEngine
                         {
                             // For calls that pass only a key, the key is built from the service's
                             // entity metadata so that rules can load the record later.
-                            string engityName = ((IService)_target).GetMetadataName();
+                            string entityName = ((IService)_target).GetMetadataName();
                             // 取id
-                            IEntityInfo entityInfo = MetadataEngineFactory.Engine.GetObject<IEntityInfo>(engityName);
+                            IEntityInfo entityInfo = MetadataEngineFactory.Engine.GetObject<IEntityInfo>(entityName);
                             entityValue = AbstractKey.CreateEntityKey(entityInfo.EntityKey, ((KeyCriteria)value).Key, false);
                         }
                     }

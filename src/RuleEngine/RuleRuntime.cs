@@ -21,20 +21,20 @@ namespace VALRELIO.Runtime.RuleEngine
         /// <returns>规则会话</returns>
         public IRuleSession CreateRuleSession(NameValueCollection nameValueCollection, Hashtable arguments, SessionCategory sessionCategory)
         {
-            IRuleSession por = null;
+            IRuleSession ruleSession = null;
             IList<IRuleSet> ruleSet = GetRuleSet(nameValueCollection);
 
             if (sessionCategory == SessionCategory.Stateful)
             {
-                por = new RuleSession(ruleSet);
+                ruleSession = new RuleSession(ruleSet);
             }
             else
             {
-                por = new StatelessRuleSession(ruleSet);
+                ruleSession = new StatelessRuleSession(ruleSet);
             }
-            por.SessionCategory = sessionCategory;
-            por.Context = new RuleContext(arguments);
-            return por;
+            ruleSession.SessionCategory = sessionCategory;
+            ruleSession.Context = new RuleContext(arguments);
+            return ruleSession;
         }
 
         /// <summary>

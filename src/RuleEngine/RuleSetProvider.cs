@@ -67,8 +67,8 @@ namespace VALRELIO.Runtime.RuleEngine
                     // the rule name uses the ancestor's name, while the events use the derived
                     // type name.
                     ruleInfo.Name = "rule_" + entityInfo.FullName + "_" + propertyInfo.Name;
-                    ruleInfo.Events.Add(string.Format(_formatString, _eventName1, typeName));
-                    ruleInfo.Events.Add(string.Format(_formatString, _eventName2, typeName));
+                    ruleInfo.Events.Add(string.Format(_formatString, _beforeInsertEventName, typeName));
+                    ruleInfo.Events.Add(string.Format(_formatString, _beforeUpdateEventName, typeName));
                     CreateRule(typeName, ruleInfo, ruleSet);
                 }
             }
@@ -196,14 +196,14 @@ namespace VALRELIO.Runtime.RuleEngine
                         expressionCalcRuleInfo.Dependency.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
                         );
 
-                    string[] spiltResult = null;
+                    string[] splitResult = null;
                     for (int i = 0; i < valrelioRule.DependencyPropertyNames.Count; i++)
                     {
-                        spiltResult = valrelioRule.DependencyPropertyNames[i].Split(new char[] { '@' }, StringSplitOptions.RemoveEmptyEntries);
-                        if (spiltResult != null && spiltResult.Length == 2)
+                        splitResult = valrelioRule.DependencyPropertyNames[i].Split(new char[] { '@' }, StringSplitOptions.RemoveEmptyEntries);
+                        if (splitResult != null && splitResult.Length == 2)
                         {
-                            valrelioRule.DependencyPropertyNames[i] = spiltResult[0];
-                            AddEventName(RuleUtility.CreateEventName(typeName, spiltResult[0]), valrelioRule);
+                            valrelioRule.DependencyPropertyNames[i] = splitResult[0];
+                            AddEventName(RuleUtility.CreateEventName(typeName, splitResult[0]), valrelioRule);
                         }
                     }
                 }
@@ -223,8 +223,8 @@ namespace VALRELIO.Runtime.RuleEngine
         #region 私有变量
 
         private string _formatString = "{0}@{1}";
-        private string _eventName1 = "BeforeInsert";
-        private string _eventName2 = "BeforeUpdate";
+        private string _beforeInsertEventName = "BeforeInsert";
+        private string _beforeUpdateEventName = "BeforeUpdate";
 
         #endregion
     }
